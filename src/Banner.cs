@@ -1,0 +1,25 @@
+using UnityEngine;
+using GoogleMobileAds.Api;
+
+public class Banner : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        showBannerAd();
+    }
+    private void showBannerAd()
+    {
+        string adUnitId = "ca-app-pub-0000000000000000/0000000000";
+        AdRequest request = new AdRequest.Builder().Build();
+        // Anchored to the top; the view is held only in a local, so nothing here hides or destroys
+        // it.
+        BannerView bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
+        bannerView.LoadAd(request);
+    }
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
