@@ -39,6 +39,7 @@ public class Animal_attack1 : MonoBehaviour {
 
 
 	void Awake(){
+		model = gameObject.transform;
 		// ClampForever holds the last death frame instead of snapping back.
 		model1.GetComponent<Animation> () [deathAnim.name].wrapMode = WrapMode.ClampForever;
 		enemyHealth = 100;
