@@ -345,11 +345,14 @@ namespace UnityEngine {
 				float along = (toCenter.x * direction.x + toCenter.y * direction.y + toCenter.z * direction.z) / length;
 				float centerDistance = Vector3.Distance (o.transform.position, origin);
 				float aside = centerDistance * centerDistance - along * along;
-				if (centerDistance <= radius || along < 0 || aside > radius * radius || along >= nearest) {
+				if (centerDistance <= radius || along < 0 || aside > radius * radius) {
 					continue;
 				}
-				nearest = along;
-				hitInfo.collider = collider;
+				float entry = along - (float)Math.Sqrt (radius * radius - aside);
+				if (entry < nearest) {
+					nearest = entry;
+					hitInfo.collider = collider;
+				}
 			}
 			return hitInfo.collider != null;
 		}
