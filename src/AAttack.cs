@@ -87,7 +87,7 @@ public class AAttack : MonoBehaviour {
 				// Local forward scaled by localSpeed; times deltaTime gives units per second, e.g.
 				// 5 * 0.02 = 0.1 units per frame.
 				Vector3 moveDirection = _me.TransformDirection(0, 0, localSpeed);
-				GetComponent<Rigidbody>().MovePosition(new Vector3(GetComponent<Rigidbody>().position.x, GetComponent<Rigidbody>().position.y, GetComponent<Rigidbody>().position.z) + moveDirection * Time.deltaTime);
+				GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + moveDirection * Time.deltaTime);
 				model.GetComponent<Animation> ().Play (moveAnim.name);
 
 			} else if (Vector3.Distance (_me.position, player.position) <= attackDist) { // attack to enemy
@@ -150,7 +150,7 @@ public class AAttack : MonoBehaviour {
 		_me.rotation = Quaternion.Slerp (_me.rotation, Quaternion.LookRotation(player.position - _me.position), Time.deltaTime * 9.0f);
 		_me.eulerAngles = new Vector3(0, _me.eulerAngles.y, 0);
 		Vector3 moveDirection = _me.TransformDirection(0, 0, localSpeed);
-		GetComponent<Rigidbody>().MovePosition(new Vector3(GetComponent<Rigidbody>().position.x, GetComponent<Rigidbody>().position.y, GetComponent<Rigidbody>().position.z) + moveDirection * Time.deltaTime);
+		GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + moveDirection * Time.deltaTime);
 
 
 		// Direction 1 is the Y axis, so the capsule stands upright, centred 1 unit up and 0.14

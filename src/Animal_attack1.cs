@@ -72,7 +72,7 @@ public class Animal_attack1 : MonoBehaviour {
 				_me.eulerAngles = new Vector3(0, _me.eulerAngles.y, 0);
 				Vector3 moveDirection = _me.TransformDirection(0, 0, localSpeed);
 
-				GetComponent<Rigidbody>().MovePosition(new Vector3(GetComponent<Rigidbody>().position.x, GetComponent<Rigidbody>().position.y, GetComponent<Rigidbody>().position.z) + moveDirection * Time.deltaTime);
+				GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + moveDirection * Time.deltaTime);
 				model.GetComponent<Animation> ().Play (moveAnim.name);
 
 			} else if (Vector3.Distance (_me.position, player.position) <= attackDist) {
@@ -106,7 +106,7 @@ public class Animal_attack1 : MonoBehaviour {
 		_me.rotation = Quaternion.Slerp (_me.rotation, Quaternion.LookRotation(player.position - _me.position), Time.deltaTime * 9.0f);
 		_me.eulerAngles = new Vector3(0, _me.eulerAngles.y, 0);
 		Vector3 moveDirection = _me.TransformDirection(0, 0, localSpeed);
-		GetComponent<Rigidbody>().MovePosition(new Vector3(GetComponent<Rigidbody>().position.x, GetComponent<Rigidbody>().position.y, GetComponent<Rigidbody>().position.z) + moveDirection * Time.deltaTime);
+		GetComponent<Rigidbody>().MovePosition(GetComponent<Rigidbody>().position + moveDirection * Time.deltaTime);
 
 
 		model.GetComponent<CapsuleCollider>().direction = 1;
