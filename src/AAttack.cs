@@ -156,8 +156,7 @@ public class AAttack : MonoBehaviour {
 		// Direction 1 is the Y axis, so the capsule stands upright, centred 1 unit up and 0.14
 		// forward.
 		model.GetComponent<CapsuleCollider>().direction = 1;
-		Vector3 myVector = new Vector3(0.0f, 1.0f, (0.14f));
-		model.GetComponent<CapsuleCollider>().center = myVector;
+		model.GetComponent<CapsuleCollider>().center = new Vector3(0.0f, 1.0f, 0.14f);
 
 		if (model.GetComponent<Animation>().IsPlaying(attackAnim.name)) { // if animation is working
 			

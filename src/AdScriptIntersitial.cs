@@ -29,8 +29,7 @@ public class AdScriptIntersitial : MonoBehaviour {
 
 	private void RequestInterstitialAds(){
 		string intersitalAdUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
-		string ad = intersitalAdUnitId;
-		interstitial = new InterstitialAd (ad);
+		interstitial = new InterstitialAd (intersitalAdUnitId);
 		AdRequest request = new AdRequest.Builder ().Build ();
 
 		interstitial.OnAdClosed += Interstitial_OnAdClosed;

@@ -110,8 +110,7 @@ public class Animal_attack1 : MonoBehaviour {
 
 
 		model.GetComponent<CapsuleCollider>().direction = 1;
-		Vector3 myVector = new Vector3(0.0f, 1.0f, (0.14f));
-		model.GetComponent<CapsuleCollider>().center = myVector;
+		model.GetComponent<CapsuleCollider>().center = new Vector3(0.0f, 1.0f, 0.14f);
 
 		if (model.GetComponent<Animation>().IsPlaying(attackAnim.name)) { // if animation is working
 			// direction Raycast
