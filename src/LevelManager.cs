@@ -70,7 +70,7 @@ public class LevelManager : MonoBehaviour
         timeText.text = min + ":" + sec;
 
 
-        targetText.text = (enemyPlus + " / " + totalEnemy).ToString();
+        targetText.text = enemyPlus + " / " + totalEnemy;
 
         // Update still runs at timeScale 0, so these end checks repeat every frame afterwards; the
         // ads flag keeps ads from repeating.
