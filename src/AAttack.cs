@@ -201,12 +201,12 @@ public class AAttack : MonoBehaviour {
 	void PlayAudioClip(AudioClip clip, Vector3 position, float volume){
 		GameObject audiobject = new GameObject ("One shot audio");
 		audiobject.transform.position = position;
-		AudioSource asoruce = audiobject.AddComponent<AudioSource> ();
-		asoruce.clip = clip;
-		asoruce.volume = volume;
+		AudioSource audioSource = audiobject.AddComponent<AudioSource> ();
+		audioSource.clip = clip;
+		audioSource.volume = volume;
 		// Full volume within 20 units.
-		asoruce.minDistance = 20f;
-		asoruce.Play ();
+		audioSource.minDistance = 20f;
+		audioSource.Play ();
 
 		// The temporary object lives exactly as long as the clip, so the sound is not cut off.
 		Destroy (audiobject, clip.length);

@@ -149,11 +149,11 @@ public class Animal_attack1 : MonoBehaviour {
 	void PlayAudioClip(AudioClip clip, Vector3 position, float volume){
 		GameObject audiobject = new GameObject ("One shot audio");
 		audiobject.transform.position = position;
-		AudioSource asoruce = audiobject.AddComponent<AudioSource> ();
-		asoruce.clip = clip;
-		asoruce.volume = volume;
-		asoruce.minDistance = 20f;
-		asoruce.Play ();
+		AudioSource audioSource = audiobject.AddComponent<AudioSource> ();
+		audioSource.clip = clip;
+		audioSource.volume = volume;
+		audioSource.minDistance = 20f;
+		audioSource.Play ();
 		// Needs an AudioSource on this object; the clip plays here at twice the volume, as well as
 		// on the temporary object.
 		GetComponent<AudioSource>().PlayOneShot(clip, 2f);
