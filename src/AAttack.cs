@@ -191,7 +191,10 @@ public class AAttack : MonoBehaviour {
 	}
 
 	private void AttackSound(){
-		enemyAttackSound.Play ();
+		// Update calls this every frame in range, so a playing sound is left to play through.
+		if (!enemyAttackSound.isPlaying) {
+			enemyAttackSound.Play ();
+		}
 	}
 
 	void OnGUI () {

@@ -448,6 +448,7 @@ namespace UnityEngine {
 		float left;
 
 		public bool isPlaying { get { return left > 0; } }
+		public float time { get { return clip.length - left; } }
 
 		public void Play (){
 			left = clip != null ? clip.length : float.MaxValue;

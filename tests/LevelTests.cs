@@ -182,7 +182,9 @@ public class LevelTests {
 		Play ("wait 2");
 		Vector3 stopped = enemy.transform.position;
 		float health = PlayerHealth.health;
+		float played = enemy.enemyAttackSound.time;
 		Play ("wait 0.02");
+		Assert.True (enemy.enemyAttackSound.time > played);
 		Assert.Equal (stopped, enemy.transform.position);
 		Assert.True (DistanceToPlayer (enemy) <= enemy.attackDist);
 		Assert.Equal (RigidbodyConstraints.FreezeAll, enemy.GetComponent<Rigidbody> ().constraints);
