@@ -61,10 +61,10 @@ public class LevelManager : MonoBehaviour
        
         Debug.Log(enemy);
         tim -= Time.deltaTime;
-        // Example: tim 125.4 shows "2:5"; minutes are truncated, seconds rounded and not
-        // zero-padded.
-        float minutes = tim / 60;
-        float seconds = tim % 60;
+        // Example: tim 125.4 shows "2:5"; the time is rounded to whole seconds before it is split,
+        // and seconds are not zero-padded.
+        float minutes = Mathf.Round(tim) / 60;
+        float seconds = Mathf.Round(tim) % 60;
         string min = ((int)minutes).ToString();
         string sec = seconds.ToString("f0");
         timeText.text = min + ":" + sec;

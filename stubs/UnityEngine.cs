@@ -208,6 +208,13 @@ namespace UnityEngine {
 		public static float time;
 	}
 
+	public static class Mathf {
+		// Halves go to the even number, as in Unity.
+		public static float Round (float f){
+			return (float)Math.Round (f);
+		}
+	}
+
 	public class WaitForSeconds {
 		internal float seconds;
 
