@@ -3,6 +3,7 @@ using GoogleMobileAds.Api;
 
 public class Banner : MonoBehaviour
 {
+    BannerView bannerView;
     // Start is called before the first frame update
     void Start()
     {
@@ -12,10 +13,13 @@ public class Banner : MonoBehaviour
     {
         string adUnitId = "ca-app-pub-0000000000000000/0000000000";
         AdRequest request = new AdRequest.Builder().Build();
-        // Anchored to the top; the view is held only in a local, so nothing here hides or destroys
-        // it.
-        BannerView bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
+        // Anchored to the top; the view is kept so that it goes with this component.
+        bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
         bannerView.LoadAd(request);
+    }
+    void OnDestroy()
+    {
+        bannerView.Destroy();
     }
     // Update is called once per frame
     void Update()

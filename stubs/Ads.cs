@@ -53,6 +53,10 @@ namespace GoogleMobileAds.Api {
 		public void LoadAd (AdRequest request){
 			Console.WriteLine ("banner ad shown at " + position + ": " + adUnitId);
 		}
+
+		public void Destroy (){
+			Console.WriteLine ("banner ad removed: " + adUnitId);
+		}
 	}
 }
 

@@ -124,6 +124,11 @@ namespace UnityEngine {
 		public static Action<int> buildScene;
 
 		public static void Load (int buildIndex){
+			foreach (GameObject o in objects) {
+				foreach (Component component in o.components) {
+					Call (component, "OnDestroy");
+				}
+			}
 			objects.Clear ();
 			destroys.Clear ();
 			waiting.Clear ();
